@@ -1,0 +1,101 @@
+using ShoppersApp.Model;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ShoppersApp.Contents
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MarketSpecials : ContentPage
+    {
+        MarketSpecailList objeventlist = new MarketSpecailList();
+        string txtcustomerid = Globalvalues.Customerid;
+        string txtpassword = Globalvalues.Customerpassword;
+        string txturl = Globalvalues.url;
+        public MarketSpecials()
+        {
+            InitializeComponent();
+            Xamarin.Forms.NavigationPage.SetBackButtonTitle(this, "");
+            // Started from the constructor without being awaited; the page shows the loader until
+            // the request finishes, and failures surface only as alerts.
+            GetMarketSpecails();
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            // Replaces the whole main page with a fresh menu instead of popping, and returning
+            // true stops the default back navigation.
+            Application.Current.MainPage = new MenuPage
+            {
+                Detail = new NavigationPage(new HomePage()),
+            };
+            return true;
+        }
+        public async void GetMarketSpecails()
+        {
+            try
+            {
+                if (NetworkCheck.IsInternet())
+                {
+                    HttpClient client = new HttpClient();
+                    var postData = new FormUrlEncodedContent(new[]
+            {
+                new KeyValuePair<string, string>("StrCustomerID", txtcustomerid),
+                new KeyValuePair<string, string>("StrCustomerPwd",txtpassword),
+            });
+                    string url = txturl + "GetmarketSpecails";
+                    var response = await client.PostAsync(url, postData);
+                    if (response.IsSuccessStatusCode)
+                    {
+
+                        String content = await response.Content.ReadAsStringAsync();
+                        // The service returns the plain text "Invalid Entry" instead of JSON for
+                        // rejected credentials, so that string must not reach the deserializer.
+                        if (content != "" && content != "Invalid Entry")
+                        {
+                            objeventlist = JsonConvert.DeserializeObject<MarketSpecailList>(content);
+                        }
+
+                        // If the body was empty or "Invalid Entry", objeventlist keeps the list
+                        // created at field setup, so this check depends on that initial value
+                        // having a non-null Table.
+                        if (objeventlist.Table.Count != 0)
+                        {
+                            LVMarketSpecails.ItemsSource = objeventlist.Table;
+                            if (Device.RuntimePlatform == Device.Android)
+                            {
+                                LVMarketSpecails.SeparatorColor = Color.FromHex("#770754");
+                            }
+                        }
+                        else
+                        {
+                            lblmessage.IsVisible = true;
+                        }
+                    }
+                    else
+                    {
+                        await DisplayAlert("JSONParsing", "No network is available.", "Ok");
+                    }
+                    // The loader is hidden only after a completed request; when there is no
+                    // connection or an exception is thrown, it keeps spinning.
+                    ProgressLoader.IsVisible = false;
+                }
+            }
+            catch (Exception e)
+            {
+                await DisplayAlert("Alert", "No network is available", "OK");
+            }
+        }
+
+        private void LVMarketSpecails_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            ClsMarketSpecials obj = e.Item as ClsMarketSpecials;
+            // Clearing the selection afterwards lets the same row be tapped again.
+            Navigation.PushAsync(new MarketSpecislsDetails(obj));
+
+            ((ListView)sender).SelectedItem = null;
+        }
+    }
+}

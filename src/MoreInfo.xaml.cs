@@ -1,0 +1,155 @@
+using ShoppersApp.Model;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ShoppersApp.Contents
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MoreInfo : ContentPage
+	{
+		string BoothNum = "";
+		string txtcustomerid = Globalvalues.Customerid;
+		string txtpassword = Globalvalues.Customerpassword;
+		string txturl = Globalvalues.url;
+		string seqid = "";
+		public MoreInfo(string btnumber)
+		{
+			InitializeComponent();
+			NavigationPage.SetBackButtonTitle(this, "");
+			if (Device.RuntimePlatform == "iOS")
+			{
+				NavigationPage.SetHasNavigationBar(this, true);
+				NavigationPage.SetHasBackButton(this, true);
+			}
+			BoothNum = btnumber;
+			// Not awaited. The constructor returns while the request runs, and the
+			// ActivityIndicator stays visible until a reply arrives.
+			GetMoreDeatils();
+		}
+		public async void GetMoreDeatils()
+		{
+			try
+			{
+				// With no connection nothing is sent, no message is shown, and ProgressLoader is
+				// never hidden.
+				if (NetworkCheck.IsInternet())
+				{
+					HttpClient client = new HttpClient();
+					var formcontent = new FormUrlEncodedContent(new[] 
+					{
+					new KeyValuePair<string, string>("StrCustomerID", txtcustomerid),
+					new KeyValuePair<string, string>("StrCustomerPwd", txtpassword),
+					new KeyValuePair<string, string>("VenBoothNo", BoothNum),
+				});
+					string uri = txturl + "GetMoreDetails";
+					HttpResponseMessage response1 = await client.PostAsync(uri, formcontent);
+
+					if (response1.IsSuccessStatusCode)
+					{
+						string response2 = await response1.Content.ReadAsStringAsync();
+						string result = response2;
+						var searchfilteresults = new BoothDetailsList();
+						// The service answers with an empty body or the literal "Invalid Entry"
+						// when nothing matches. Only other text is parsed; otherwise the empty
+						// default object is used for the Count check.
+						if ((result != "") && (result != "Invalid Entry"))
+						{
+							searchfilteresults = Newtonsoft.Json.JsonConvert.DeserializeObject<BoothDetailsList>(result);
+						}
+						if (searchfilteresults.Table.Count != 0)
+						{
+							// Only the first row's sequenceID is kept; it is the key GetOffers
+							// sends, so offers are listed for that row alone.
+							BoothDetails ShList = searchfilteresults.Table[0];
+							seqid = ShList.sequenceID;
+							listviewbooths.ItemsSource = searchfilteresults.Table;
+							listviewbooths.SeparatorColor =Color.FromHex("#770754");
+						}
+						else
+						{
+							lblmessage.IsVisible = true;
+						}
+						// Offers are fetched only after the booth request sets seqid. On an empty
+						// result seqid stays "" and no second request is made.
+						if (seqid != "" && seqid!=null)
+						{
+							GetOffers();
+						}
+					}
+					else
+					{
+						await DisplayAlert("JSONParsing", "No network is available.", "Ok");
+					}
+					// Hidden here and again in GetOffers, so it may disappear before the offers
+					// list is filled.
+					ProgressLoader.IsVisible = false;
+				}
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert("Alert", "No network is available", "OK");
+			}
+		}
+		
+		public async void GetOffers()
+		{
+			try
+			{
+				if (NetworkCheck.IsInternet())
+				{
+					HttpClient client = new HttpClient();
+					var formcontent = new FormUrlEncodedContent(new[]
+					{
+					new KeyValuePair<string, string>("StrCustomerID", txtcustomerid),
+					new KeyValuePair<string, string>("StrCustomerPwd", txtpassword),
+					new KeyValuePair<string, string>("SequenceId", seqid),
+				});
+					string uri = txturl + "GetOfferdescription";
+					HttpResponseMessage response = await client.PostAsync(uri, formcontent);
+
+					if (response.IsSuccessStatusCode)
+					{
+						string response1 = await response.Content.ReadAsStringAsync();
+						string result = response1;
+						var result1 = new clsofferDescDetails();
+						// When nothing matches, lvOffers keeps no ItemsSource and no message is
+						// shown.
+						if ((result != "") && (result != "Invalid Entry"))
+						{
+							result1 = Newtonsoft.Json.JsonConvert.DeserializeObject<clsofferDescDetails>(result);
+							lvOffers.ItemsSource = result1.Table;
+							lvOffers.SeparatorColor = Color.Transparent;
+						}
+					}
+					else
+					{
+						await DisplayAlert("JSONParsing", "No network is available.", "Ok");
+					}
+					ProgressLoader.IsVisible = false;
+				}
+			}
+			catch (Exception ex)
+			{
+				await DisplayAlert("Alert", "No network is available", "OK");
+			}
+		}
+		void listviewbooths_ItemTapped(object sender, ItemTappedEventArgs e)
+		{
+			if (e.Item == null)
+				return;
+
+			((ListView)sender).SelectedItem = null;
+		}
+		void lvOffers_ItemTapped(object sender, ItemTappedEventArgs e)
+		{
+			// The cast gives null for any item that is not a ClsOfferDescrption, and that null is
+			// still passed to OfferDescription.
+			var eventsDetail = e.Item as ClsOfferDescrption;
+			Navigation.PushAsync(new OfferDescription(eventsDetail));
+			((ListView)sender).SelectedItem = null;
+		}
+	}
+}
