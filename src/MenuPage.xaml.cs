@@ -297,7 +297,7 @@ namespace ShoppersApp.Contents
                         break;
                     // The bingmaps: scheme gets EscapeDataString, which writes spaces as %20
                     // rather than '+'.
-                    case Device.WinPhone:
+                    case Device.UWP:
                         Device.OpenUri(
                             new Uri(
                                 string.Format(

@@ -15,7 +15,7 @@ namespace ShoppersApp.Contents
         /// Starts as an empty instance so the Table count check can run when the response is empty
         /// or "Invalid Entry" and no deserialization happens.
         /// </summary>
-        Clsofferslist objofferstlist = new Clsofferslist();
+        clsofferslist objofferstlist = new clsofferslist();
         clsmenurlslist objmenuurls = new clsmenurlslist();
         string strofferimagelink = "";
         /// <summary>
@@ -67,7 +67,7 @@ namespace ShoppersApp.Contents
                         // the earlier list is kept.
                         if (contents != "" && contents != "Invalid Entry")
                         {
-                            objofferstlist = Newtonsoft.Json.JsonConvert.DeserializeObject<Clsofferslist>(contents);
+                            objofferstlist = Newtonsoft.Json.JsonConvert.DeserializeObject<clsofferslist>(contents);
                         }
                         // Zero offers hides the banner and shows the no-results label instead of
                         // the list.

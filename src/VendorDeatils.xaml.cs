@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 using ShoppersApp.Model;
 using Newtonsoft.Json;
 
-using Xamarin.Forms.CarouselView;
 
 namespace ShoppersApp.Contents
 {

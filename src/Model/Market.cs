@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+
+namespace ShoppersApp.Model
+{
+    // Each list holds the rows of one web service answer, {"Table":[rows]}.
+
+    public class clsmarketdetails
+    {
+        public List<Clsmarketinfo> Table { get; set; } = new List<Clsmarketinfo>();
+    }
+
+    public class Clsmarketinfo
+    {
+        public string Marketname { get; set; }
+        public string Marketaddress { get; set; }
+        public string markethours { get; set; }
+    }
+
+    public class clsmenurlslist
+    {
+        public List<ClsMenuUrls> Table { get; set; } = new List<ClsMenuUrls>();
+    }
+
+    public class ClsMenuUrls
+    {
+        public string customMenuCaption { get; set; }
+        public string customMenuCaption2 { get; set; }
+        public string locatevendorimage { get; set; }
+        public string offersimage { get; set; }
+        public string eventsimage { get; set; }
+        public string marketspecailsimage { get; set; }
+        public string customMenuimage { get; set; }
+        public string Marketofferimage { get; set; }
+        public string WebsiteLink { get; set; }
+        public string vendorapplication { get; set; }
+        public string Marketrules { get; set; }
+        public string aboutmarket { get; set; }
+        public string Facebook { get; set; }
+        public string Twitter { get; set; }
+        public string Instagram { get; set; }
+        public string socialMedia { get; set; }
+        public string layoutimage { get; set; }
+    }
+
+    public class clsmenuitemslist
+    {
+        public List<Clsmenuitems> Table { get; set; } = new List<Clsmenuitems>();
+    }
+
+    public class Clsmenuitems
+    {
+        public string address { get; set; }
+    }
+
+    public class clsimageslist
+    {
+        public List<Clsimages> Table { get; set; } = new List<Clsimages>();
+    }
+
+    public class Clsimages
+    {
+        public string Imagelink { get; set; }
+    }
+
+    public class layoutlist
+    {
+        public List<ClsLayouts> Table { get; set; } = new List<ClsLayouts>();
+    }
+
+    public class ClsLayouts
+    {
+        public string Layouturl { get; set; }
+        public string Layouttitle { get; set; }
+    }
+}
