@@ -1,10 +1,7 @@
-using System.Collections.Generic;
-
 namespace ShoppersApp.Model
 {
-    public class clscustommenulist
+    public class clscustommenulist : Rows<ClsCustomMenu>
     {
-        public List<ClsCustomMenu> Table { get; set; } = new List<ClsCustomMenu>();
     }
 
     public class ClsCustomMenu
@@ -17,9 +14,8 @@ namespace ShoppersApp.Model
         public string CustomMenuDesc { get; set; }
     }
 
-    public class clscustommenu2list
+    public class clscustommenu2list : Rows<ClsCustomMenu2>
     {
-        public List<ClsCustomMenu2> Table { get; set; } = new List<ClsCustomMenu2>();
     }
 
     public class ClsCustomMenu2

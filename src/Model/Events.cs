@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 
 namespace ShoppersApp.Model
 {
-    public class EventList
+    public class EventList : Rows<ClsEvents>
     {
-        public List<ClsEvents> Table { get; set; } = new List<ClsEvents>();
     }
 
     public class ClsEvents
@@ -15,9 +13,8 @@ namespace ShoppersApp.Model
         public string EventTitle { get; set; }
     }
 
-    public class Eventfulldetails
+    public class Eventfulldetails : Rows<ClsEventdetails>
     {
-        public List<ClsEventdetails> Table { get; set; } = new List<ClsEventdetails>();
     }
 
     public class ClsEventdetails
@@ -28,9 +25,8 @@ namespace ShoppersApp.Model
         public string EventDesc { get; set; }
     }
 
-    public class MarketSpecailList
+    public class MarketSpecailList : Rows<ClsMarketSpecials>
     {
-        public List<ClsMarketSpecials> Table { get; set; } = new List<ClsMarketSpecials>();
     }
 
     public class ClsMarketSpecials
@@ -40,9 +36,8 @@ namespace ShoppersApp.Model
         public string MarketspecialTitle { get; set; }
     }
 
-    public class specailfulldetails
+    public class specailfulldetails : Rows<ClsSpecailDetails>
     {
-        public List<ClsSpecailDetails> Table { get; set; } = new List<ClsSpecailDetails>();
     }
 
     public class ClsSpecailDetails

@@ -2,11 +2,14 @@ using System.Collections.Generic;
 
 namespace ShoppersApp.Model
 {
-    // Each list holds the rows of one web service answer, {"Table":[rows]}.
-
-    public class clsmarketdetails
+    /// <summary>The rows of one web service answer, {"Table":[rows]}; empty until one arrives.</summary>
+    public class Rows<T>
     {
-        public List<Clsmarketinfo> Table { get; set; } = new List<Clsmarketinfo>();
+        public List<T> Table { get; set; } = new List<T>();
+    }
+
+    public class clsmarketdetails : Rows<Clsmarketinfo>
+    {
     }
 
     public class Clsmarketinfo
@@ -16,9 +19,8 @@ namespace ShoppersApp.Model
         public string markethours { get; set; }
     }
 
-    public class clsmenurlslist
+    public class clsmenurlslist : Rows<ClsMenuUrls>
     {
-        public List<ClsMenuUrls> Table { get; set; } = new List<ClsMenuUrls>();
     }
 
     public class ClsMenuUrls
@@ -42,9 +44,8 @@ namespace ShoppersApp.Model
         public string layoutimage { get; set; }
     }
 
-    public class clsmenuitemslist
+    public class clsmenuitemslist : Rows<Clsmenuitems>
     {
-        public List<Clsmenuitems> Table { get; set; } = new List<Clsmenuitems>();
     }
 
     public class Clsmenuitems
@@ -52,9 +53,8 @@ namespace ShoppersApp.Model
         public string address { get; set; }
     }
 
-    public class clsimageslist
+    public class clsimageslist : Rows<Clsimages>
     {
-        public List<Clsimages> Table { get; set; } = new List<Clsimages>();
     }
 
     public class Clsimages
@@ -62,9 +62,8 @@ namespace ShoppersApp.Model
         public string Imagelink { get; set; }
     }
 
-    public class layoutlist
+    public class layoutlist : Rows<ClsLayouts>
     {
-        public List<ClsLayouts> Table { get; set; } = new List<ClsLayouts>();
     }
 
     public class ClsLayouts

@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 
 namespace ShoppersApp.Model
 {
-    public class categorylist
+    public class categorylist : Rows<VendorCate>
     {
-        public List<VendorCate> Table { get; set; } = new List<VendorCate>();
     }
 
     public class VendorCate
@@ -14,9 +12,8 @@ namespace ShoppersApp.Model
         public string CategoryDescr { get; set; }
     }
 
-    public class vendordetaillist
+    public class vendordetaillist : Rows<VendorDetail>
     {
-        public List<VendorDetail> Table { get; set; } = new List<VendorDetail>();
     }
 
     public class VendorDetail
@@ -26,9 +23,8 @@ namespace ShoppersApp.Model
         public string offerflag { get; set; }
     }
 
-    public class BoothDetailsList
+    public class BoothDetailsList : Rows<BoothDetails>
     {
-        public List<BoothDetails> Table { get; set; } = new List<BoothDetails>();
     }
 
     public class BoothDetails
@@ -39,9 +35,8 @@ namespace ShoppersApp.Model
         public string VenCompany { get; set; }
     }
 
-    public class clsofferDescDetails
+    public class clsofferDescDetails : Rows<ClsOfferDescrption>
     {
-        public List<ClsOfferDescrption> Table { get; set; } = new List<ClsOfferDescrption>();
     }
 
     public class ClsOfferDescrption
@@ -50,9 +45,8 @@ namespace ShoppersApp.Model
         public string offerTitle { get; set; }
     }
 
-    public class clsofferslist
+    public class clsofferslist : Rows<ClsOffers>
     {
-        public List<ClsOffers> Table { get; set; } = new List<ClsOffers>();
     }
 
     public class ClsOffers

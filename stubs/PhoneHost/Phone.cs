@@ -138,7 +138,7 @@ namespace PhoneHost
         /// <summary>Runs one typed command and waits until the app is idle.</summary>
         public void Do(string command)
         {
-            var words = command.Trim().Split(' ', 2);
+            var words = command.TrimStart().Split(' ', 2);
             var argument = words.Length > 1 ? words[1] : "";
             loop.Invoke(() =>
             {
@@ -176,12 +176,11 @@ namespace PhoneHost
             {
                 return targets[number - 1];
             }
-            foreach (var target in targets)
+            // The shortest match is the one meant: a picture in a row before the row that holds it.
+            var found = targets.Where(t => t.Text.Contains(what, StringComparison.OrdinalIgnoreCase)).OrderBy(t => t.Text.Length).ToList();
+            if (found.Count > 0)
             {
-                if (target.Text.Contains(what, StringComparison.OrdinalIgnoreCase))
-                {
-                    return target;
-                }
+                return found[0];
             }
             throw new ArgumentException("nothing on the screen is " + what);
         }
@@ -197,9 +196,9 @@ namespace PhoneHost
             foreach (var target in targets.Where(t => t.Type != null))
             {
                 var field = target.Text.Substring(0, target.Text.IndexOf(": "));
-                if (argument.StartsWith(field + " ", StringComparison.OrdinalIgnoreCase))
+                if (argument.Equals(field, StringComparison.OrdinalIgnoreCase) || argument.StartsWith(field + " ", StringComparison.OrdinalIgnoreCase))
                 {
-                    target.Type(argument.Substring(field.Length + 1));
+                    target.Type(argument.Substring(Math.Min(argument.Length, field.Length + 1)));
                     return;
                 }
             }
@@ -269,11 +268,15 @@ namespace PhoneHost
                         int row = i;
                         var cell = cells[i];
                         var parts = new List<string>();
+                        int index = targets.Count;
+                        var number = Number("", null);
                         if (cell is ViewCell viewCell)
                         {
                             Walk(viewCell.View, parts);
                         }
-                        lines.Add(Number(string.Join(" | ", parts), () => list.NotifyRowTapped(row, cell)));
+                        var text = string.Join(" | ", parts);
+                        targets[index] = (text, () => list.NotifyRowTapped(row, cell), null);
+                        lines.Add(number + text);
                     }
                     break;
                 case CarouselView carousel:
@@ -295,7 +298,7 @@ namespace PhoneHost
                 case Button button:
                     lines.Add(Number("(" + button.Text + ")", button.SendClicked));
                     break;
-                case Image image when Source(image.Source) != null:
+                case Image image when !string.IsNullOrEmpty(Source(image.Source)):
                     var picture = "picture " + Source(image.Source);
                     lines.Add(Tappable(image, out var tapImage) ? Number(picture, () => tapImage.SendTapped(image)) : picture);
                     break;
