@@ -43,11 +43,15 @@ namespace PhoneHost
             }
         }
 
+        /// <summary>Queues an action; a stopped phone drops it.</summary>
         public override void Post(SendOrPostCallback d, object state)
         {
-            if (!queue.IsAddingCompleted)
+            try
             {
                 queue.Add(() => d(state));
+            }
+            catch (InvalidOperationException)
+            {
             }
         }
 
@@ -69,6 +73,7 @@ namespace PhoneHost
             {
                 return function();
             }
+            ObjectDisposedException.ThrowIf(Stopped, this);
             var result = new TaskCompletionSource<T>();
             Post(_ =>
             {
