@@ -3,7 +3,6 @@
 // links (by printing them), keeps the app's properties across starts, tells pages when they
 // appear, and shows the shown page as text with numbered places to tap or type into.
 using System.Collections;
-using System.Text;
 using ShoppersApp;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -212,14 +211,9 @@ namespace PhoneHost
         {
             targets.Clear();
             var page = Shown(true);
-            var screen = new StringBuilder("== " + page.Title + " ==\n");
-            var lines = new List<string>();
+            var lines = new List<string> { "== " + page.Title + " ==" };
             Walk(page, lines);
-            foreach (var line in lines)
-            {
-                screen.Append(line).Append('\n');
-            }
-            return screen.ToString();
+            return string.Join("\n", lines) + "\n";
         }
 
         string Number(string text, Action tap, Action<string> type = null)
