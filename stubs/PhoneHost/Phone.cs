@@ -23,12 +23,12 @@ namespace PhoneHost
         public bool Running { get; private set; } = true;
 
         /// <summary>Alerts and opened links, as they happen.</summary>
-        public Action<string> Report { get; set; }
+        readonly Action<string> report;
 
         /// <summary>Starts the app, keeping its properties in the given folder.</summary>
         public Phone(string propertyFolder, Action<string> report = null)
         {
-            Report = report;
+            this.report = report;
             PropertyStore.Folder = propertyFolder;
             loop.OnError = e => Tell("app error: " + e.Message);
             loop.Invoke(() =>
@@ -56,7 +56,7 @@ namespace PhoneHost
             {
                 events.Add(text);
             }
-            Report?.Invoke(text);
+            report?.Invoke(text);
         }
 
         /// <summary>Everything reported so far: alerts and opened links.</summary>
