@@ -49,42 +49,49 @@ namespace ShoppersApp.Contents
                 return;
             }
 
-            if (NetworkCheck.IsInternet())
+            try
             {
-                HttpClient client = new HttpClient();
-                var dict = new FormUrlEncodedContent(new[] { 
-                                            new KeyValuePair<string, string>("StrCustomerID", txtcustomerid),
-                                            new KeyValuePair<string, string>("StrCustomerPwd", txtpassword),
-                                            new KeyValuePair<string, string>("Stremailid", emailid),
-                                            new KeyValuePair<string, string>("Strphonenumber", phoneno)});
-                string url = txturl + "Logincredentials";
-                var response = await client.PostAsync(url, dict);
-
-                if (response.IsSuccessStatusCode)
+                if (NetworkCheck.IsInternet())
                 {
-                    string responseresult = await response.Content.ReadAsStringAsync();//API Response result
-                    if (responseresult != "" && responseresult != "Please Enter Email Id and Password")
-                    {
-                        Clslogin objlogin = new Clslogin();
-                        objlogin.key = phoneno;
-                        //NAvigation on successful login
-                        if (!Application.Current.Properties.ContainsKey("savedPropA"))
-                        {
-                            Application.Current.Properties.Add("savedPropA", phoneno);
-                            await Application.Current.SavePropertiesAsync();
-                        }
+                    HttpClient client = new HttpClient();
+                    var dict = new FormUrlEncodedContent(new[] { 
+                                                new KeyValuePair<string, string>("StrCustomerID", txtcustomerid),
+                                                new KeyValuePair<string, string>("StrCustomerPwd", txtpassword),
+                                                new KeyValuePair<string, string>("Stremailid", emailid),
+                                                new KeyValuePair<string, string>("Strphonenumber", phoneno)});
+                    string url = txturl + "Logincredentials";
+                    var response = await client.PostAsync(url, dict);
 
-                        Application.Current.MainPage = new NavigationPage(new MainAppPage { });
+                    if (response.IsSuccessStatusCode)
+                    {
+                        string responseresult = await response.Content.ReadAsStringAsync();//API Response result
+                        if (responseresult != "" && responseresult != "Please Enter Email Id and Password")
+                        {
+                            Clslogin objlogin = new Clslogin();
+                            objlogin.key = phoneno;
+                            //NAvigation on successful login
+                            if (!Application.Current.Properties.ContainsKey("savedPropA"))
+                            {
+                                Application.Current.Properties.Add("savedPropA", phoneno);
+                                await Application.Current.SavePropertiesAsync();
+                            }
+
+                            Application.Current.MainPage = new NavigationPage(new MainAppPage { });
+                        }
+                    }
+                    else
+                    {
+                        await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
                 }
                 else
                 {
-                    await DisplayAlert("JSONParsing", "No network is available.", "Ok");
+                    await DisplayAlert("Alert", "No internet. Please check connection", "Ok");
                 }
             }
-            else
+            catch (Exception ex)
             {
-                await DisplayAlert("Alert", "No internet. Please check connection", "Ok");
+                await DisplayAlert("Alert", "No network is available", "OK");
             }
         }
 
@@ -111,7 +118,7 @@ namespace ShoppersApp.Contents
                         {
                             objmarketinfo = JsonConvert.DeserializeObject<clsmarketdetails>(responseresult);
                         }
-                        Clsmarketinfo objdata = objmarketinfo.Table[0];
+                        Clsmarketinfo objdata = objmarketinfo.Table.Count > 0 ? objmarketinfo.Table[0] : new Clsmarketinfo();
                         lbmarketname.Text = objdata.Marketname;
                     }
                     else

@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.Sockets;
 using Microsoft.AspNetCore.Builder;
 using PhoneHost;
 using Xunit;
@@ -30,6 +31,7 @@ namespace ShoppersApp.Tests
     public abstract class AppTest : IDisposable
     {
         readonly List<Phone> phones = new List<Phone>();
+        readonly IWebProxy service = HttpClient.DefaultProxy;
 
         protected string Folder { get; } = Directory.CreateTempSubdirectory("shoppers").FullName;
 
@@ -66,6 +68,15 @@ namespace ShoppersApp.Tests
             phone.Do("tap " + entry);
         }
 
+        /// <summary>Points the app at a proxy port where nothing listens, until the test ends.</summary>
+        protected static void NoServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            HttpClient.DefaultProxy = new WebProxy("http://" + listener.LocalEndpoint);
+            listener.Stop();
+        }
+
         /// <summary>Waits until the screen shows every text, and hands it back.</summary>
         protected static string WaitFor(Phone phone, params string[] texts)
         {
@@ -83,6 +94,7 @@ namespace ShoppersApp.Tests
         public void Dispose()
         {
             Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
+            HttpClient.DefaultProxy = service;
             phones.ForEach(phone => phone.Dispose());
             Directory.Delete(Folder, true);
         }
