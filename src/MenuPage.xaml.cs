@@ -82,9 +82,9 @@ namespace ShoppersApp.Contents
                                 objmenuurls = Newtonsoft.Json.JsonConvert.DeserializeObject<clsmenurlslist>(strContent);
 
                             }
-                            // Table[0] is read even when the body was empty or "Invalid Entry", so
-                            // in that case the row comes from whatever objmenuurls already held.
-                            var result = objmenuurls.Table[0];
+                            // With no row held, as after an empty body or "Invalid Entry", an empty
+                            // row stands in, so the menu gets its ten fixed entries.
+                            var result = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
 
                             // Two custom entries appear only when both captions are non-empty. If
                             // only the second caption is set, it falls through to the list with no
@@ -194,8 +194,7 @@ namespace ShoppersApp.Contents
             }
             catch (Exception ex)
             {
-                // Any exception here, including parse or indexing errors, is shown as a network
-                // alert.
+                // Any exception here, including parse errors, is shown as a network alert.
                 await DisplayAlert("Alert", "No network available", "OK");
             }
         }
@@ -231,10 +230,10 @@ namespace ShoppersApp.Contents
                                 ObjmenuList = Newtonsoft.Json.JsonConvert.DeserializeObject<clsmenuitemslist>(strContent);
 
                             }
-                            var result = ObjmenuList.Table[0];
+                            var result = ObjmenuList.Table.Count > 0 ? ObjmenuList.Table[0] : new Clsmenuitems();
                             // Only the address from the first row is kept. It is later used by
-                            // "Find Us".
-                            straddress = result.address.ToString();
+                            // "Find Us"; with no row it stays null.
+                            straddress = result.address;
                             break;
                         /* If not received a successfull Status code */
                         case false:

@@ -36,6 +36,9 @@ namespace ShoppersApp.Tests
             Plugin.Connectivity.CrossConnectivity.Current.IsConnected = false;
             phone.Do("type Phone # 5551234567");
             phone.Do("tap Login");
+            Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
+            NoServer();
+            phone.Do("tap Login");
 
             Assert.Equal(new[]
             {
@@ -43,6 +46,7 @@ namespace ShoppersApp.Tests
                 "alert: Alert: Invalid Email address [OK]",
                 "alert: Alert: Please enter 10 digit Phone # [OK]",
                 "alert: Alert: No internet. Please check connection [Ok]",
+                "alert: Alert: No network is available [OK]",
             }, phone.Events);
             WaitFor(phone, "== Login ==");
         }
@@ -108,14 +112,15 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void RejectedCredentialsLeaveTheMenuEmptyWithItsAlert()
+        public void RejectedCredentialsLeaveTheTenFixedMenuEntries()
         {
             var phone = LogIn();
             Globalvalues.Customerpassword = "wrong";
             phone.Do("tap Explore Market");
-            Assert.Contains("alert: Alert: No network available [OK]", phone.Events);
             phone.Do("menu");
-            Assert.DoesNotContain("[", WaitFor(phone, "== Menu =="));
+            var menu = WaitFor(phone, "== Menu ==", "| Market Info");
+            Assert.Equal(10, menu.Split('\n').Count(line => line.StartsWith("[")));
+            Assert.Empty(phone.Events);
         }
 
         [Fact]
