@@ -25,6 +25,7 @@ namespace ShoppersApp.Contents
         string txturl = Globalvalues.url;
 
         int SlidePosition;
+        int timerRun;
         private bool shouldRun = true;
 
        
@@ -60,7 +61,14 @@ namespace ShoppersApp.Contents
         {
             base.OnAppearing();
             Task.Delay(100);
-           
+            // Coming back after OnDisappearing starts the slide timer again, once the images are
+            // bound.
+            if (!shouldRun)
+            {
+                shouldRun = true;
+                if (CVCarouselView.ItemsSource != null)
+                    RefreshLocalData();
+            }
         }
         
         #region   GETIMAGES
@@ -147,8 +155,9 @@ namespace ShoppersApp.Contents
                         {
                             objmenuurls = JsonConvert.DeserializeObject<clsmenurlslist>(data);
                         }
-                        // Only the first settings row is used.
-                        ClsMenuUrls obj = objmenuurls.Table[0];
+                        // Only the first settings row is used; with none, an empty row hides the
+                        // custom tile.
+                        ClsMenuUrls obj = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
 
                         btnvendor.Source = obj.locatevendorimage; 
                         btnoffers.Source = obj.offersimage;
@@ -209,9 +218,13 @@ namespace ShoppersApp.Contents
 
         public void RefreshLocalData()
         {
-            // Each call starts its own timer, which fires every five seconds on the UI thread.
+            // Each call starts a timer, which fires every five seconds on the UI thread. A timer
+            // started before the last call stops at its next tick.
+            int run = ++timerRun;
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
+                if (run != timerRun)
+                    return false;
                 SlidePosition++;
                 // The position wraps to the start. With three images the sequence is 1, 2, 0, 1,
                 // and so on.
