@@ -108,15 +108,16 @@ namespace ShoppersApp.Contents
                     {
                         await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
-
-                    // The loader is hidden only on the online path; when IsInternet is false, or
-                    // an exception is caught, it keeps spinning.
-                    ProgressLoader.IsVisible = false;
                 }
             }
             catch (Exception)
             {
                 await DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
 
         }

@@ -16,6 +16,18 @@ namespace ShoppersApp.Tests
             phone.Do("tap recipes/soup.jpg");
             phone.Do("tap imgNoImage.png");
             Assert.Equal("opened link: https://market.example/recipes/soup.jpg", Assert.Single(phone.Events));
+
+            // Offline, or with no server, the details stop loading; no server also shows its alert.
+            phone.Do("back");
+            Plugin.Connectivity.CrossConnectivity.Current.IsConnected = false;
+            phone.Do("tap Apple Pie");
+            Assert.DoesNotContain("(loading)", phone.Screen);
+            phone.Do("back");
+            Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
+            NoServer();
+            phone.Do("tap Apple Pie");
+            Assert.DoesNotContain("(loading)", phone.Screen);
+            Assert.Equal("alert: Alert: No network is available [OK]", phone.Events.Last());
         }
 
         [Fact]
