@@ -68,7 +68,7 @@ namespace ShoppersApp.Contents
         {
             try
             {
-                // When there is no connection, nothing is posted and the loader stays visible.
+                // When there is no connection, nothing is posted.
                 if (NetworkCheck.IsInternet())
                 {
                     var httpClient = new HttpClient();
@@ -101,9 +101,6 @@ namespace ShoppersApp.Contents
                         // Any non-success HTTP status shows the same text as a missing connection.
                         await this.DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
-                    // The loader is hidden only after a completed request, whether or not rows
-                    // were bound. An exception skips this line.
-                    ProgressLoader.IsVisible = false;
                 }
                 
             }
@@ -112,6 +109,11 @@ namespace ShoppersApp.Contents
                 // Every exception, including a JSON parse failure, is reported as a network
                 // problem.
                 await this.DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path, whether or not rows were bound.
+                ProgressLoader.IsVisible = false;
             }
 
         }
