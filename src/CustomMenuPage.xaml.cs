@@ -56,13 +56,13 @@ namespace ShoppersApp.Contents
                     {
                         var items = await response.Content.ReadAsStringAsync();
                         // A blank body or the literal "Invalid Entry" leaves objmenuurls as the
-                        // empty instance from the field initializer, so the Table[0] read below
-                        // still runs on that instance.
+                        // empty instance from the field initializer; with no row an empty one
+                        // stands in.
                         if (items != "" & items != "Invalid Entry")
                         {
                             objmenuurls = JsonConvert.DeserializeObject<clsmenurlslist>(items);
                         }
-                        var test = objmenuurls.Table[0];
+                        var test = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
                         // The title is kept only when the server sends a non-empty caption;
                         // otherwise the page keeps whatever title it already has.
                         if (test.customMenuCaption != "" && test.customMenuCaption != null)
@@ -113,8 +113,6 @@ namespace ShoppersApp.Contents
                         {
                             this.lvcustomMenu.ItemsSource = objcumstommenulist.Table;
                             this.lvcustomMenu.SeparatorColor = Xamarin.Forms.Color.FromHex("#770754");
-                            // The spinner stops only on a successful response; the non-success and
-                            // exception paths return without changing it.
                             this.ProgressLoader.IsRunning = false;
                         }
                         else
@@ -133,6 +131,11 @@ namespace ShoppersApp.Contents
             catch (Exception ex)
             {
                 await DisplayAlert("Alert", "No network available", "OK");
+            }
+            finally
+            {
+                // The spinner stops on the non-success, offline and exception paths too.
+                this.ProgressLoader.IsRunning = false;
             }
             
         }
