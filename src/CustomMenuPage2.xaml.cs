@@ -63,9 +63,9 @@ namespace ShoppersApp.Contents
                             objmenuurls = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.clsmenurlslist>(content);
                         }
 
-                        // Table[0] is read even when the reply was empty or "Invalid Entry"; the
-                        // catch below then shows the network alert for that case too.
-                        Model.ClsMenuUrls ObjMenuurls = objmenuurls.Table[0];
+                        // With no row, as after an empty or "Invalid Entry" reply, an empty one
+                        // stands in and the title is kept.
+                        Model.ClsMenuUrls ObjMenuurls = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new Model.ClsMenuUrls();
                         if (ObjMenuurls.customMenuCaption2 != "" && ObjMenuurls.customMenuCaption2 != null)
                         {
                             pagetitle = ObjMenuurls.customMenuCaption2;
@@ -116,8 +116,6 @@ namespace ShoppersApp.Contents
                         {
                             lvcustomMenu.ItemsSource = objcumstommenulist.Table;
                             lvcustomMenu.SeparatorColor = Color.FromHex("#770754");
-                            // The loader stops only on these two branches; after a failed status
-                            // or an exception it keeps spinning.
                             ProgressLoader.IsRunning = false;
                         }
                         else
@@ -135,6 +133,11 @@ namespace ShoppersApp.Contents
             catch (Exception ex)
             {
                 await DisplayAlert("Alert", "No network available", "OK");
+            }
+            finally
+            {
+                // The loader stops after a failed status, offline or an exception too.
+                ProgressLoader.IsRunning = false;
             }
         }
 
