@@ -59,12 +59,13 @@ namespace ShoppersApp.Contents
                     {
                         string result = await response.Content.ReadAsStringAsync();
                         // An empty body or the text "Invalid Entry" is not parsed, and the list
-                        // created with the field is used instead.
+                        // created with the field is used instead; with no row an empty one keeps
+                        // the buttons hidden.
                         if (result != "" && result != "Invalid Entry")
                         {
                             objmenuurls = JsonConvert.DeserializeObject<clsmenurlslist>(result);
                         }
-                        ClsMenuUrls mobj = objmenuurls.Table[0];
+                        ClsMenuUrls mobj = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
                         // A button is shown only for a link that is neither null nor empty, and
                         // the link is kept for its click handler.
                         if (mobj.Facebook != "" && mobj.Facebook != null)
