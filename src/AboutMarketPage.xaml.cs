@@ -108,9 +108,10 @@ namespace ShoppersApp.Contents
 						{
 							this.objmenuurls = JsonConvert.DeserializeObject<clsmenurlslist>(result);
 						}
-						// Only the first row of the settings table supplies the website link.
-						ClsMenuUrls objmenuurls1 = objmenuurls.Table[0];
-						website = (objmenuurls1.WebsiteLink).ToString();
+						// Only the first row of the settings table supplies the website link; with
+						// none, it stays unset.
+						ClsMenuUrls objmenuurls1 = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
+						website = objmenuurls1.WebsiteLink;
                     }
 					else
 					{
