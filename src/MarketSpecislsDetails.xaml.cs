@@ -84,14 +84,16 @@ namespace ShoppersApp.Contents
 					{
 						await DisplayAlert("JSONParsing", "No network is available.", "Ok");
 					}
-					// The loader is hidden only on this path; with no connection or after an
-					// exception it keeps spinning.
-					ProgressLoader.IsVisible = false;
 				}
 			}
 			catch (Exception e)
 			{
 				await DisplayAlert("Alert", "No network is available", "OK");
+			}
+			finally
+			{
+				// The loader is hidden on every path: online, offline or after an exception.
+				ProgressLoader.IsVisible = false;
 			}
 		}
 
