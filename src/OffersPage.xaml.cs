@@ -86,14 +86,16 @@ namespace ShoppersApp.Contents
                     {
                         await this.DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
-                    // The loader is hidden only when a request was attempted; with no connection
-                    // or after an exception it keeps spinning.
-                    ProgressLoader.IsVisible = false;
                 }
             }
             catch (Exception)
             {
                 await this.DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
         }
         public async void GetMenuurls()
@@ -118,8 +120,8 @@ namespace ShoppersApp.Contents
                             objmenuurls = Newtonsoft.Json.JsonConvert.DeserializeObject<clsmenurlslist>(contents);
                         }
                         // Only the first settings row is read, and its Marketofferimage becomes
-                        // the banner source.
-                        ClsMenuUrls obj = objmenuurls.Table[0];
+                        // the banner source; with no row the banner stays empty.
+                        ClsMenuUrls obj = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
                         strofferimagelink = obj.Marketofferimage;
                         offersImage.Source = strofferimagelink;
                     }
