@@ -80,15 +80,17 @@ namespace ShoppersApp.Contents
                     {
                         await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
-                    // Hidden only after a completed HTTP call; when NetworkCheck.IsInternet() is
-                    // false or an exception is caught, the spinner keeps running over the page.
-                    ProgressLoader.IsVisible = false;
                 }
 
             }
             catch (Exception ex)
             {
                 await DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
         }
         public async void GetMenuurls()
@@ -114,9 +116,9 @@ namespace ShoppersApp.Contents
                         {
                             objmenuurls = JsonConvert.DeserializeObject<Model.clsmenurlslist>(data);
                         }
-                        // Only the first settings row is read; an empty Table makes this throw,
-                        // and the catch below reports it as a network alert.
-                        ClsMenuUrls urls = objmenuurls.Table[0];
+                        // Only the first settings row is read; with an empty Table the image stays
+                        // empty.
+                        ClsMenuUrls urls = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
                         strlayoutimagelink = urls.layoutimage;
                         Marketlayout.Source = strlayoutimagelink;
                     }
