@@ -78,14 +78,16 @@ namespace ShoppersApp.Contents
                     {
                         await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
-                    // The loader is hidden only after a completed request; when there is no
-                    // connection or an exception is thrown, it keeps spinning.
-                    ProgressLoader.IsVisible = false;
                 }
             }
             catch (Exception e)
             {
                 await DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
         }
 
