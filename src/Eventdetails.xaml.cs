@@ -84,15 +84,16 @@ namespace ShoppersApp.Contents
                     {
                         await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
-                    // The spinner is hidden only on this path; with no internet or an exception it
-                    // keeps running.
-                    ProgressLoader.IsVisible = false;
-
                 }
             }
             catch(Exception)
             {
                 await DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
         }
 
