@@ -81,14 +81,16 @@ namespace ShoppersApp.Contents
                     {
                         await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
-                    // Reached only after a response arrives; when the network check fails or an
-                    // exception is thrown, the loader is left running.
-                    ProgressLoader.IsVisible = false;
                 }
             }
             catch (Exception ex)
             {
                 await DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
         }
 
