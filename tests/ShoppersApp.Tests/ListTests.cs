@@ -34,6 +34,18 @@ namespace ShoppersApp.Tests
             WaitFor(phone, "12 December 2026 | Free Parking Saturdays", "2 January 2027 | Double SNAP Dollars");
             phone.Do("tap Double SNAP");
             WaitFor(phone, "== Market Specials Details ==", "Market Special | Double SNAP Dollars | Starts | 01/02/2027 | Ends | 01/30/2027 | Description | SNAP tokens");
+
+            // Offline, or with no server, the details stop loading; no server also shows its alert.
+            phone.Do("back");
+            Plugin.Connectivity.CrossConnectivity.Current.IsConnected = false;
+            phone.Do("tap Free Parking");
+            Assert.DoesNotContain("(loading)", WaitFor(phone, "== Market Specials Details =="));
+            phone.Do("back");
+            Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
+            NoServer();
+            phone.Do("tap Free Parking");
+            Assert.DoesNotContain("(loading)", WaitFor(phone, "== Market Specials Details =="));
+            Assert.Equal("alert: Alert: No network is available [OK]", Assert.Single(phone.Events));
         }
 
         [Fact]
@@ -53,7 +65,7 @@ namespace ShoppersApp.Tests
             Globalvalues.Customerpassword = "wrong";
             Open(phone, "Offers");
             Assert.DoesNotContain("banners/offers.png", WaitFor(phone, "== Offers ==", "Sorry, No results found"));
-            Assert.Contains("alert: Alert: No network available [OK]", phone.Events);
+            Assert.Empty(phone.Events);
             Open(phone, "Events");
             Assert.DoesNotContain("[1]", WaitFor(phone, "== Events ==", "Sorry, No results found"));
         }
