@@ -76,9 +76,6 @@ namespace ShoppersApp.Contents
                   {
                      await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                   }
-                  // The loader is hidden only on this path; when IsInternet() is false or an
-                  // exception is thrown it keeps spinning.
-                  ProgressLoader.IsVisible = false;
                }
             }
            
@@ -87,6 +84,11 @@ namespace ShoppersApp.Contents
          {
             // Every exception, including a JSON parse failure, is reported as a network problem.
             await DisplayAlert("Alert", "No network is available", "OK");
+         }
+         finally
+         {
+            // The loader is hidden on every path: online, offline or after an exception.
+            ProgressLoader.IsVisible = false;
          }
       }
 
