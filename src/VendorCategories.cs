@@ -81,14 +81,16 @@ namespace ShoppersApp.Contents
                         await DisplayAlert("JSONParsing", "No network is available.", "Ok");
 
                     }
-                    // The loader stays visible when the network check fails or an exception is
-                    // thrown, because only this path hides it.
-                    ProgressLoader.IsVisible = false;
                 }
             }
             catch (Exception ex)
             {
                 await DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
         }
         public void MainSearchBar_TextChanged(object sender, TextChangedEventArgs e)
