@@ -88,10 +88,6 @@ namespace ShoppersApp.Contents
                     {
                         await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
-
-                    // Runs only after a response arrives; when IsInternet is false or an exception
-                    // is caught, the spinner stays visible.
-                    ProgressLoader.IsVisible = false;
                 }
             }
 
@@ -99,6 +95,11 @@ namespace ShoppersApp.Contents
             catch (Exception ex)
             {
                 await DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
         }
 
