@@ -26,15 +26,14 @@ namespace ShoppersApp.Contents
 			}
 			BoothNum = btnumber;
 			// Not awaited. The constructor returns while the request runs, and the
-			// ActivityIndicator stays visible until a reply arrives.
+			// ActivityIndicator stays visible until the request ends.
 			GetMoreDeatils();
 		}
 		public async void GetMoreDeatils()
 		{
 			try
 			{
-				// With no connection nothing is sent, no message is shown, and ProgressLoader is
-				// never hidden.
+				// With no connection nothing is sent and no message is shown.
 				if (NetworkCheck.IsInternet())
 				{
 					HttpClient client = new HttpClient();
@@ -83,14 +82,16 @@ namespace ShoppersApp.Contents
 					{
 						await DisplayAlert("JSONParsing", "No network is available.", "Ok");
 					}
-					// Hidden here and again in GetOffers, so it may disappear before the offers
-					// list is filled.
-					ProgressLoader.IsVisible = false;
 				}
 			}
 			catch (Exception ex)
 			{
 				await DisplayAlert("Alert", "No network is available", "OK");
+			}
+			finally
+			{
+				// The loader is hidden on every path: online, offline or after an exception.
+				ProgressLoader.IsVisible = false;
 			}
 		}
 		
