@@ -94,14 +94,16 @@ namespace ShoppersApp.Contents
                         await DisplayAlert("JSONParsing", "No network is available.", "Ok");
                     }
 
-                    // The loader is hidden only on this path, after a reply has been handled.
-                    ProgressLoader.IsVisible = false;
-
                 }
             }
             catch (Exception e)
             {
                 await DisplayAlert("Alert", "No network is available", "OK");
+            }
+            finally
+            {
+                // The loader is hidden on every path: online, offline or after an exception.
+                ProgressLoader.IsVisible = false;
             }
         }
 
