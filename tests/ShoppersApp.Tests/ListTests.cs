@@ -3,11 +3,11 @@ using Xunit;
 
 namespace ShoppersApp.Tests
 {
-    /// <summary>J7–J10: offers, events, market specials, layout map.</summary>
+    /// <summary>Offers, events, market specials, layout map.</summary>
     public class ListTests : AppTest
     {
         [Fact]
-        public void J7_OffersShowTheBannerAndOpenAnOffer()
+        public void OffersShowTheBannerAndOpenAnOffer()
         {
             var phone = Explore();
             Open(phone, "Offers");
@@ -17,7 +17,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J8_EventsListTheirDatesAndOpenAnEvent()
+        public void EventsListTheirDatesAndOpenAnEvent()
         {
             var phone = Explore();
             Open(phone, "Events");
@@ -27,7 +27,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J9_MarketSpecialsOpenASpecial()
+        public void MarketSpecialsOpenASpecial()
         {
             var phone = Explore();
             Open(phone, "Market Specials");
@@ -49,7 +49,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J10_LayoutMapOpensALayoutLink()
+        public void LayoutMapOpensALayoutLink()
         {
             var phone = Explore();
             Open(phone, "Layout Map");

@@ -2,11 +2,11 @@ using Xunit;
 
 namespace ShoppersApp.Tests
 {
-    /// <summary>J11–J15: custom menus 1 and 2, become a vendor, like and follow us, market info.</summary>
+    /// <summary>Custom menus 1 and 2, become a vendor, like and follow us, market info.</summary>
     public class MenuTests : AppTest
     {
         [Fact]
-        public void J11_CustomMenuOpensItsItemsAndTheirPictureLinks()
+        public void CustomMenuOpensItsItemsAndTheirPictureLinks()
         {
             var phone = Explore();
             Open(phone, "Recipes of the Seas");
@@ -31,7 +31,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J12_SecondCustomMenuOpensItsItemsWithTenPictures()
+        public void SecondCustomMenuOpensItsItemsWithTenPictures()
         {
             var phone = Explore();
             Open(phone, "Kids Corner");
@@ -45,7 +45,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J13_BecomeAVendorOpensBothDownloads()
+        public void BecomeAVendorOpensBothDownloads()
         {
             var phone = Explore();
             Open(phone, "Become a Vendor");
@@ -56,7 +56,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J14_LikeAndFollowUsShowsOnlyTheSetLinks()
+        public void LikeAndFollowUsShowsOnlyTheSetLinks()
         {
             var phone = Explore();
             Open(phone, "Like and Follow us");
@@ -66,7 +66,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J15_MarketInfoOpensTheWebsite()
+        public void MarketInfoOpensTheWebsite()
         {
             var phone = Explore();
             Open(phone, "Market Info");

@@ -3,11 +3,11 @@ using Xunit;
 
 namespace ShoppersApp.Tests
 {
-    /// <summary>J1–J5 and J16: start, log in, explore, home, side menu, back.</summary>
+    /// <summary>Start, log in, explore, home, side menu, back.</summary>
     public class StartTests : AppTest
     {
         [Fact]
-        public void J1_FirstStartShowsLoginAndAStartAfterALoginShowsMain()
+        public void FirstStartShowsLoginAndAStartAfterALoginShowsMain()
         {
             WaitFor(Start(), "== Login ==", "Riverside Farmers Market");
             LogIn().Dispose();
@@ -16,13 +16,13 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J2_LoginOpensTheMainScreen()
+        public void LoginOpensTheMainScreen()
         {
             Assert.DoesNotContain("Login", WaitFor(LogIn(), "(Explore Market)"));
         }
 
         [Fact]
-        public void J2_LoginChecksEachFieldAndTheConnection()
+        public void LoginChecksEachFieldAndTheConnection()
         {
             var phone = Start();
             phone.Do("type Email Id ann@market.example");
@@ -52,7 +52,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J3_ExploreMarketOpensHomeInTheMenuAndBackIsConsumed()
+        public void ExploreMarketOpensHomeInTheMenuAndBackIsConsumed()
         {
             var phone = LogIn();
             phone.Do("back");
@@ -68,7 +68,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J4_HomeShowsTilesAndACarouselAndOpensPages()
+        public void HomeShowsTilesAndACarouselAndOpensPages()
         {
             var phone = Explore();
             WaitFor(phone, "== Home ==", "slides/1.jpg", "tiles/vendors.png", "tiles/offers.png", "tiles/events.png", "tiles/specials.png", "tiles/recipes.png");
@@ -83,7 +83,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J5_TheMenuListsTwelveEntriesAndOpensThem()
+        public void TheMenuListsTwelveEntriesAndOpensThem()
         {
             var phone = Explore();
             phone.Do("menu");
@@ -97,7 +97,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J16_BackFromAListOpensHomeAndFromDetailsTheList()
+        public void BackFromAListOpensHomeAndFromDetailsTheList()
         {
             var phone = Explore();
             Open(phone, "Events");

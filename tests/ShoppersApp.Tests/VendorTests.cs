@@ -2,11 +2,11 @@ using Xunit;
 
 namespace ShoppersApp.Tests
 {
-    /// <summary>J6: locate a vendor — categories, search, vendors, booth details, offer description.</summary>
+    /// <summary>Locate a vendor — categories, search, vendors, booth details, offer description.</summary>
     public class VendorTests : AppTest
     {
         [Fact]
-        public void J6_ACategoryListsItsVendorsTheirBoothAndOffers()
+        public void ACategoryListsItsVendorsTheirBoothAndOffers()
         {
             var phone = Explore();
             Open(phone, "Locate Vendor");
@@ -20,7 +20,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J6_SearchFiltersCategoriesInAnyCaseAndBlankRestoresThem()
+        public void SearchFiltersCategoriesInAnyCaseAndBlankRestoresThem()
         {
             var phone = Explore();
             Open(phone, "Locate Vendor");
@@ -31,7 +31,7 @@ namespace ShoppersApp.Tests
         }
 
         [Fact]
-        public void J6_ACategoryWithNoVendorsShowsNoResults()
+        public void ACategoryWithNoVendorsShowsNoResults()
         {
             var phone = Explore();
             Open(phone, "Locate Vendor");
