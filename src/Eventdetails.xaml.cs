@@ -58,8 +58,7 @@ namespace ShoppersApp.Contents
                     if (response.IsSuccessStatusCode)
                     {
 
-                        var status = await response.Content.ReadAsStringAsync();
-                        string res = status;
+                        string res = await response.Content.ReadAsStringAsync();
                         // The service signals "no data" with an empty body or the literal "Invalid
                         // Entry" rather than JSON; parsing either of those would throw.
                         if (res != "" && res != "Invalid Entry")

@@ -48,8 +48,7 @@ namespace ShoppersApp.Contents
 
 					if (response1.IsSuccessStatusCode)
 					{
-						string response2 = await response1.Content.ReadAsStringAsync();
-						string result = response2;
+						string result = await response1.Content.ReadAsStringAsync();
 						var searchfilteresults = new BoothDetailsList();
 						// The service answers with an empty body or the literal "Invalid Entry"
 						// when nothing matches. Only other text is parsed; otherwise the empty
@@ -62,8 +61,7 @@ namespace ShoppersApp.Contents
 						{
 							// Only the first row's sequenceID is kept; it is the key GetOffers
 							// sends, so offers are listed for that row alone.
-							BoothDetails ShList = searchfilteresults.Table[0];
-							seqid = ShList.sequenceID;
+							seqid = searchfilteresults.Table[0].sequenceID;
 							listviewbooths.ItemsSource = searchfilteresults.Table;
 							listviewbooths.SeparatorColor =Color.FromHex("#770754");
 						}
@@ -113,8 +111,7 @@ namespace ShoppersApp.Contents
 
 					if (response.IsSuccessStatusCode)
 					{
-						string response1 = await response.Content.ReadAsStringAsync();
-						string result = response1;
+						string result = await response.Content.ReadAsStringAsync();
 						var result1 = new clsofferDescDetails();
 						// When nothing matches, lvOffers keeps no ItemsSource and no message is
 						// shown.

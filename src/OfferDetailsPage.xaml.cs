@@ -51,8 +51,7 @@ namespace ShoppersApp.Contents
                   var response = await client.PostAsync(url, content);
                   if (response.IsSuccessStatusCode)
                   {
-                     var resultjson = await response.Content.ReadAsStringAsync();
-                     var result = resultjson;
+                     var result = await response.Content.ReadAsStringAsync();
                      // The service answers "Invalid Entry" as plain text rather than JSON, so it
                      // must be filtered before deserializing.
                      if (result != "" && result != "Invalid Entry")
