@@ -37,7 +37,7 @@ namespace ShoppersApp.Contents
                 return;
             }
 
-            if (!email.Text.Contains('@'.ToString()) || !email.Text.Contains('.'.ToString()))
+            if (!email.Text.Contains("@") || !email.Text.Contains("."))
             {
                 await DisplayAlert("Alert", "Invalid Email address", "OK");
                 return;
