@@ -38,7 +38,7 @@ namespace ShoppersApp.Contents
             //Page Title
                 Title = Globalvalues.titleofcustomMenu2;
 
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 NavigationPage.SetHasNavigationBar(this, true);
                 NavigationPage.SetHasBackButton(this, true);   

@@ -28,7 +28,7 @@ namespace ShoppersApp.Contents
         public Eventdetails(ClsEvents selectedevent)
         {
             InitializeComponent();
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 NavigationPage.SetHasNavigationBar(this, true);
                 NavigationPage.SetHasBackButton(this, true);
@@ -68,7 +68,7 @@ namespace ShoppersApp.Contents
                         if (objeventslist.Table.Count != 0)
                         {
                             lveventdetails.ItemsSource = objeventslist.Table;
-                            if (Device.RuntimePlatform == "Android")
+                            if (Device.RuntimePlatform == Device.Android)
                             {
                                 lveventdetails.SeparatorColor =Color.FromHex("#770754");
                             }

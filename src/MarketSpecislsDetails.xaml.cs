@@ -24,7 +24,7 @@ namespace ShoppersApp.Contents
 		public MarketSpecislsDetails(ClsMarketSpecials selectedevent)
 		{
 			InitializeComponent();
-			if (Device.RuntimePlatform == "iOS")
+			if (Device.RuntimePlatform == Device.iOS)
 			{
 				NavigationPage.SetHasNavigationBar(this, true);
 				NavigationPage.SetHasBackButton(this, true);
@@ -69,7 +69,7 @@ namespace ShoppersApp.Contents
 						if (objspecaillist.Table.Count != 0)
 						{
 							lvspecaildetails.ItemsSource = objspecaillist.Table;
-							if (Device.RuntimePlatform == "Android")
+							if (Device.RuntimePlatform == Device.Android)
 							{
 								lvspecaildetails.SeparatorColor = Color.FromHex("#770754");
 							}

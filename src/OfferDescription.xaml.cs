@@ -29,7 +29,7 @@ namespace ShoppersApp.Contents
             InitializeComponent();
 
             // The navigation bar and back button are set only on iOS.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
 
                 NavigationPage.SetHasNavigationBar(this, true);

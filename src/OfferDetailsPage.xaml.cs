@@ -17,7 +17,7 @@ namespace ShoppersApp.Contents
 		{
 			InitializeComponent();
 
-			if (Device.RuntimePlatform == "iOS")
+			if (Device.RuntimePlatform == Device.iOS)
 			{
 				NavigationPage.SetHasNavigationBar (this, true);
 				NavigationPage.SetHasBackButton (this, true);

@@ -27,7 +27,7 @@ namespace ShoppersApp.Contents
         {
             InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, "");
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 NavigationPage.SetHasNavigationBar(this, true);
                 NavigationPage.SetHasBackButton(this, true);
