@@ -143,8 +143,8 @@ namespace ShoppersApp.Contents
         {
             // Clearing SelectedItem after the push removes the highlight, so the same row can be
             // tapped again.
-            var lists = e.Item as ClsCustomMenu;
-            Navigation.PushAsync(new CustomDetailPage(lists));
+            var selecteditem = e.Item as ClsCustomMenu;
+            Navigation.PushAsync(new CustomDetailPage(selecteditem));
             ((ListView)sender).SelectedItem = null;
         }
     }

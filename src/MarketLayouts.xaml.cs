@@ -11,7 +11,7 @@ namespace ShoppersApp.Contents
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MarketLayouts : ContentPage
     {
-        Model.layoutlist objeventlist = new Model.layoutlist();
+        Model.layoutlist objlayoutlist = new Model.layoutlist();
         Model.clsmenurlslist objmenuurls = new Model.clsmenurlslist();
         string txtcustomerid = Model.Globalvalues.Customerid;
         string txtpassword = Model.Globalvalues.Customerpassword;
@@ -57,14 +57,14 @@ namespace ShoppersApp.Contents
                         // in the catch.
                         if (data != "" && data != "Invalid Entry")
                         {
-                            objeventlist = JsonConvert.DeserializeObject<Model.layoutlist>(data);
+                            objlayoutlist = JsonConvert.DeserializeObject<Model.layoutlist>(data);
                         }
                         // When the reply is empty or "Invalid Entry", this check runs on the list
                         // created in the field initializer, so the result depends on what that
                         // constructor puts in Table.
-                        if (objeventlist.Table.Count != 0)
+                        if (objlayoutlist.Table.Count != 0)
                         {
-                            lvmarketlayouts.ItemsSource = objeventlist.Table;
+                            lvmarketlayouts.ItemsSource = objlayoutlist.Table;
                             lbllayouts.IsVisible = true;
                             // The header image is made visible here but its Source comes from
                             // GetMenuurls, so it may appear empty until that call finishes.

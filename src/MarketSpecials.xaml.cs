@@ -11,7 +11,7 @@ namespace ShoppersApp.Contents
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MarketSpecials : ContentPage
     {
-        MarketSpecailList objeventlist = new MarketSpecailList();
+        MarketSpecailList objspecialslist = new MarketSpecailList();
         string txtcustomerid = Globalvalues.Customerid;
         string txtpassword = Globalvalues.Customerpassword;
         string txturl = Globalvalues.url;
@@ -55,15 +55,15 @@ namespace ShoppersApp.Contents
                         // rejected credentials, so that string must not reach the deserializer.
                         if (content != "" && content != "Invalid Entry")
                         {
-                            objeventlist = JsonConvert.DeserializeObject<MarketSpecailList>(content);
+                            objspecialslist = JsonConvert.DeserializeObject<MarketSpecailList>(content);
                         }
 
-                        // If the body was empty or "Invalid Entry", objeventlist keeps the list
+                        // If the body was empty or "Invalid Entry", objspecialslist keeps the list
                         // created at field setup, so this check depends on that initial value
                         // having a non-null Table.
-                        if (objeventlist.Table.Count != 0)
+                        if (objspecialslist.Table.Count != 0)
                         {
-                            LVMarketSpecails.ItemsSource = objeventlist.Table;
+                            LVMarketSpecails.ItemsSource = objspecialslist.Table;
                             if (Device.RuntimePlatform == Device.Android)
                             {
                                 LVMarketSpecails.SeparatorColor = Color.FromHex("#770754");

@@ -21,7 +21,7 @@ namespace ShoppersApp.Contents
 		string txturl = Globalvalues.url;
 		string specailid = "";
 
-		public MarketSpecislsDetails(ClsMarketSpecials selectedevent)
+		public MarketSpecislsDetails(ClsMarketSpecials selectedspecial)
 		{
 			InitializeComponent();
 			if (Device.RuntimePlatform == Device.iOS)
@@ -30,7 +30,7 @@ namespace ShoppersApp.Contents
 				NavigationPage.SetHasBackButton(this, true);
 			}
 
-			specailid = selectedevent.Marketspecialid;
+			specailid = selectedspecial.Marketspecialid;
 			GetSpecaildetails();
 		}
 

@@ -15,7 +15,7 @@ namespace ShoppersApp.Contents
 		string txtpassword = Globalvalues.Customerpassword;
 		string txturl = Globalvalues.url;
 		string seqid = "";
-		public MoreInfo(string btnumber)
+		public MoreInfo(string boothnumber)
 		{
 			InitializeComponent();
 			NavigationPage.SetBackButtonTitle(this, "");
@@ -24,7 +24,7 @@ namespace ShoppersApp.Contents
 				NavigationPage.SetHasNavigationBar(this, true);
 				NavigationPage.SetHasBackButton(this, true);
 			}
-			BoothNum = btnumber;
+			BoothNum = boothnumber;
 			// Not awaited. The constructor returns while the request runs, and the
 			// ActivityIndicator stays visible until the request ends.
 			GetMoreDeatils();
@@ -49,20 +49,20 @@ namespace ShoppersApp.Contents
 					if (response1.IsSuccessStatusCode)
 					{
 						string result = await response1.Content.ReadAsStringAsync();
-						var searchfilteresults = new BoothDetailsList();
+						var objboothlist = new BoothDetailsList();
 						// The service answers with an empty body or the literal "Invalid Entry"
 						// when nothing matches. Only other text is parsed; otherwise the empty
 						// default object is used for the Count check.
 						if ((result != "") && (result != "Invalid Entry"))
 						{
-							searchfilteresults = Newtonsoft.Json.JsonConvert.DeserializeObject<BoothDetailsList>(result);
+							objboothlist = Newtonsoft.Json.JsonConvert.DeserializeObject<BoothDetailsList>(result);
 						}
-						if (searchfilteresults.Table.Count != 0)
+						if (objboothlist.Table.Count != 0)
 						{
 							// Only the first row's sequenceID is kept; it is the key GetOffers
 							// sends, so offers are listed for that row alone.
-							seqid = searchfilteresults.Table[0].sequenceID;
-							listviewbooths.ItemsSource = searchfilteresults.Table;
+							seqid = objboothlist.Table[0].sequenceID;
+							listviewbooths.ItemsSource = objboothlist.Table;
 							listviewbooths.SeparatorColor =Color.FromHex("#770754");
 						}
 						else
@@ -145,8 +145,8 @@ namespace ShoppersApp.Contents
 		{
 			// The cast gives null for any item that is not a ClsOfferDescrption, and that null is
 			// still passed to OfferDescription.
-			var eventsDetail = e.Item as ClsOfferDescrption;
-			Navigation.PushAsync(new OfferDescription(eventsDetail));
+			var selectedoffer = e.Item as ClsOfferDescrption;
+			Navigation.PushAsync(new OfferDescription(selectedoffer));
 			((ListView)sender).SelectedItem = null;
 		}
 	}

@@ -109,10 +109,10 @@ namespace ShoppersApp.Contents
         }
         public void listviewcategories_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            var item1 = e.Item as VendorCate;
+            var selectedcategory = e.Item as VendorCate;
             // The tapped item is cast with "as", so anything other than a VendorCate is passed on
             // as null.
-            Navigation.PushAsync(new VendorDeatils(item1));
+            Navigation.PushAsync(new VendorDeatils(selectedcategory));
             ((ListView)sender).SelectedItem = null;
         }
     }

@@ -23,7 +23,7 @@ namespace ShoppersApp.Contents
         vendordetaillist objdeatilslist = new vendordetaillist();
 
         string txturl = Globalvalues.url;
-        public VendorDeatils(VendorCate SelectedId)
+        public VendorDeatils(VendorCate selectedcategory)
         {
             InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, "");
@@ -33,7 +33,7 @@ namespace ShoppersApp.Contents
                 NavigationPage.SetHasBackButton(this, true);
             }
 
-            Catid = SelectedId.CategoryID;
+            Catid = selectedcategory.CategoryID;
 
             GetDetails();
         }
