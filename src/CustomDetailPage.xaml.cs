@@ -28,7 +28,7 @@ namespace ShoppersApp.Contents
         string txtpassword = Globalvalues.Customerpassword;
         string txturl = Globalvalues.url;
 
-        Model.clscustommenulist objtemlist = new clscustommenulist();
+        Model.clscustommenulist objitemlist = new clscustommenulist();
 
         #endregion
 
@@ -89,18 +89,18 @@ namespace ShoppersApp.Contents
 
                         var result = await content.Content.ReadAsStringAsync();
 
-                        // An empty body or "Invalid Entry" leaves objtemlist as the empty list
+                        // An empty body or "Invalid Entry" leaves objitemlist as the empty list
                         // built at construction, so the Table check below still runs against that
                         // earlier value.
                         if (result != "" && result != "Invalid Entry")
                         {
 
-                            objtemlist = JsonConvert.DeserializeObject<clscustommenulist>(result);
+                            objitemlist = JsonConvert.DeserializeObject<clscustommenulist>(result);
                         }
 
-                        if (objtemlist.Table.Count != 0)
+                        if (objitemlist.Table.Count != 0)
                         {
-                            lvitemDetails.ItemsSource = objtemlist.Table;
+                            lvitemDetails.ItemsSource = objitemlist.Table;
                             lvitemDetails.SeparatorColor = Color.FromHex("#770754");
                         }
                     }

@@ -30,7 +30,7 @@ namespace ShoppersApp.Contents
         string txtcustomerid = Globalvalues.Customerid;
         string txtpassword = Globalvalues.Customerpassword; 
         string txturl = Globalvalues.url;
-        clscustommenu2list objtemlist = new clscustommenu2list();
+        clscustommenu2list objitemlist = new clscustommenu2list();
 
         public CustomDetailPage2(ClsCustomMenu2 selecteditem)
         {
@@ -78,20 +78,20 @@ namespace ShoppersApp.Contents
                     var response = await httpClient.PostAsync(uri, content);
                     if (response.IsSuccessStatusCode)
                     {  
-                    var JSONReuslt = await response.Content.ReadAsStringAsync();
+                    var JSONResult = await response.Content.ReadAsStringAsync();
                     // An empty body or the literal "Invalid Entry" skips deserialization, so
-                    // objtemlist keeps its previous value.
-                    if (JSONReuslt != "" && JSONReuslt != "Invalid Entry")
+                    // objitemlist keeps its previous value.
+                    if (JSONResult != "" && JSONResult != "Invalid Entry")
                     {
-                        objtemlist = Newtonsoft.Json.JsonConvert.DeserializeObject<clscustommenu2list>(JSONReuslt);//deserialization done
+                        objitemlist = Newtonsoft.Json.JsonConvert.DeserializeObject<clscustommenu2list>(JSONResult);//deserialization done
                     }
-                    // This check reads whatever list objtemlist currently holds, including the
+                    // This check reads whatever list objitemlist currently holds, including the
                     // empty one created with the page. The list is bound only when it has at least
                     // one row.
-                    if (objtemlist.Table.Count != 0)
+                    if (objitemlist.Table.Count != 0)
                     {
 
-                        lvitemDetails.ItemsSource = objtemlist.Table;
+                        lvitemDetails.ItemsSource = objitemlist.Table;
 
                         lvitemDetails.SeparatorColor = Color.FromHex("#770754");
                     }

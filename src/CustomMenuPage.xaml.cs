@@ -17,7 +17,7 @@ namespace ShoppersApp.Contents
         string txtpassword = Globalvalues.Customerpassword;
         string txturl = Globalvalues.url;
         clsmenurlslist objmenuurls = new clsmenurlslist();
-        clscustommenulist objcumstommenulist = new clscustommenulist();
+        clscustommenulist objcustommenulist = new clscustommenulist();
         public CustomMenuPage()
         {
             InitializeComponent();
@@ -103,15 +103,15 @@ namespace ShoppersApp.Contents
                     {
                         var items = await response.Content.ReadAsStringAsync();
                         // As in GetTitle, a blank or "Invalid Entry" reply keeps the earlier
-                        // objcumstommenulist, and the Count check below decides between the list
+                        // objcustommenulist, and the Count check below decides between the list
                         // and the "no results" label.
                         if (items != "" & items != "Invalid Entry")
                         {
-                            objcumstommenulist = JsonConvert.DeserializeObject<clscustommenulist>(items);
+                            objcustommenulist = JsonConvert.DeserializeObject<clscustommenulist>(items);
                         }
-                        if (objcumstommenulist.Table.Count != 0)
+                        if (objcustommenulist.Table.Count != 0)
                         {
-                            this.lvcustomMenu.ItemsSource = objcumstommenulist.Table;
+                            this.lvcustomMenu.ItemsSource = objcustommenulist.Table;
                             this.lvcustomMenu.SeparatorColor = Xamarin.Forms.Color.FromHex("#770754");
                             this.ProgressLoader.IsRunning = false;
                         }

@@ -19,7 +19,7 @@ namespace ShoppersApp.Contents
         string txtpassword = Model.Globalvalues.Customerpassword;
         string txturl = Model.Globalvalues.url;
         Model.clsmenurlslist objmenuurls = new Model.clsmenurlslist();
-        Model.clscustommenu2list objcumstommenulist = new Model.clscustommenu2list();
+        Model.clscustommenu2list objcustommenulist = new Model.clscustommenu2list();
         public CustomMenuPage2()
         {
             InitializeComponent();
@@ -110,11 +110,11 @@ namespace ShoppersApp.Contents
                         // construction, so the count check below still runs against it.
                         if (content != "" && content != "Invalid Entry")
                         {
-                            objcumstommenulist = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.clscustommenu2list>(content);
+                            objcustommenulist = Newtonsoft.Json.JsonConvert.DeserializeObject<Model.clscustommenu2list>(content);
                         }
-                        if (objcumstommenulist.Table.Count != 0)
+                        if (objcustommenulist.Table.Count != 0)
                         {
-                            lvcustomMenu.ItemsSource = objcumstommenulist.Table;
+                            lvcustomMenu.ItemsSource = objcustommenulist.Table;
                             lvcustomMenu.SeparatorColor = Color.FromHex("#770754");
                             ProgressLoader.IsRunning = false;
                         }

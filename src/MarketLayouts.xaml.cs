@@ -46,11 +46,11 @@ namespace ShoppersApp.Contents
                         new KeyValuePair<string, string>("StrCustomerPwd",txtpassword)
                     };
                     var content = new FormUrlEncodedContent(pairs);
-                    string sri = txturl + "GetMarketLayouts";
-                    HttpResponseMessage responce = await client.PostAsync(sri, content);
-                    if (responce.IsSuccessStatusCode)
+                    string uri = txturl + "GetMarketLayouts";
+                    HttpResponseMessage response = await client.PostAsync(uri, content);
+                    if (response.IsSuccessStatusCode)
                     {
-                        string data = await responce.Content.ReadAsStringAsync();
+                        string data = await response.Content.ReadAsStringAsync();
 
                         // Only an empty reply and the literal "Invalid Entry" are skipped; any
                         // other text goes to the JSON parser, which throws on non-JSON and lands
@@ -107,10 +107,10 @@ namespace ShoppersApp.Contents
                     };
                     var content = new FormUrlEncodedContent(pairs);
                     string url = txturl + "ShopperappSettings";
-                    HttpResponseMessage responce = await client.PostAsync(url, content);
-                    if (responce.IsSuccessStatusCode)
+                    HttpResponseMessage response = await client.PostAsync(url, content);
+                    if (response.IsSuccessStatusCode)
                     {
-                        string data = await responce.Content.ReadAsStringAsync();
+                        string data = await response.Content.ReadAsStringAsync();
 
                         if (data != "" && data != "Invalid Entry")
                         {

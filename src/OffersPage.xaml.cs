@@ -15,7 +15,7 @@ namespace ShoppersApp.Contents
         /// Starts as an empty instance so the Table count check can run when the response is empty
         /// or "Invalid Entry" and no deserialization happens.
         /// </summary>
-        clsofferslist objofferstlist = new clsofferslist();
+        clsofferslist objofferslist = new clsofferslist();
         clsmenurlslist objmenuurls = new clsmenurlslist();
         string strofferimagelink = "";
         /// <summary>
@@ -67,13 +67,13 @@ namespace ShoppersApp.Contents
                         // the earlier list is kept.
                         if (contents != "" && contents != "Invalid Entry")
                         {
-                            objofferstlist = Newtonsoft.Json.JsonConvert.DeserializeObject<clsofferslist>(contents);
+                            objofferslist = Newtonsoft.Json.JsonConvert.DeserializeObject<clsofferslist>(contents);
                         }
                         // Zero offers hides the banner and shows the no-results label instead of
                         // the list.
-                        if (objofferstlist.Table.Count != 0)
+                        if (objofferslist.Table.Count != 0)
                         {
-                            lvOffers.ItemsSource = objofferstlist.Table;
+                            lvOffers.ItemsSource = objofferslist.Table;
                             lvOffers.SeparatorColor = Color.FromHex("#770754");
                         }
                         else
