@@ -110,8 +110,8 @@ namespace ShoppersApp.Contents
 						}
 						// Only the first row of the settings table supplies the website link; with
 						// none, it stays unset.
-						ClsMenuUrls objmenuurls1 = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
-						website = objmenuurls1.WebsiteLink;
+						ClsMenuUrls settings = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
+						website = settings.WebsiteLink;
                     }
 					else
 					{

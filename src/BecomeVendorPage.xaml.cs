@@ -39,13 +39,13 @@ namespace ShoppersApp.Contents
                 if (NetworkCheck.IsInternet())
                 {
                     HttpClient objhttpclient = new HttpClient();
-                    var Arequesturi = new FormUrlEncodedContent(new[]
+                    var requestcontent = new FormUrlEncodedContent(new[]
                                                         {
                                                             new KeyValuePair<string, string>("StrCustomerID", txtcustomerid),
                                                             new KeyValuePair<string, string>("StrCustomerPwd",txtpassword)
                                                         });
-                    var myUriBuilder = txturl + "ShopperappSettings";
-                    var objhttpresult = await objhttpclient.PostAsync(myUriBuilder, Arequesturi);
+                    var url = txturl + "ShopperappSettings";
+                    var objhttpresult = await objhttpclient.PostAsync(url, requestcontent);
                     if (objhttpresult.IsSuccessStatusCode)
                     {
                         var Strjsonresult = await objhttpresult.Content.ReadAsStringAsync();
@@ -56,22 +56,22 @@ namespace ShoppersApp.Contents
                         {
                             objmenuurls = JsonConvert.DeserializeObject<clsmenurlslist>(Strjsonresult);
                         }
-                        ClsMenuUrls objstatusinfo = objmenuurls.Table[0];
-                        if (objstatusinfo.vendorapplication != "" && objstatusinfo.vendorapplication != null)
+                        ClsMenuUrls settings = objmenuurls.Table[0];
+                        if (settings.vendorapplication != "" && settings.vendorapplication != null)
                         {
                             // The Downloads heading shows if either link is present, so both
                             // checks set it.
                             lbldownloads.IsVisible = true;
                             lblvendorapp.IsVisible = true;
-                            strapplicationlink = objstatusinfo.vendorapplication;
+                            strapplicationlink = settings.vendorapplication;
                         }
-                        if (objstatusinfo.Marketrules != "" && objstatusinfo.Marketrules != null)
+                        if (settings.Marketrules != "" && settings.Marketrules != null)
                         {
                             lbldownloads.IsVisible = true;
                             lblrules.IsVisible = true;
-                            strmarketruleslink = objstatusinfo.Marketrules;
+                            strmarketruleslink = settings.Marketrules;
                         }
-                        lblmarket1.Text = objstatusinfo.aboutmarket;
+                        lblmarket1.Text = settings.aboutmarket;
                     }
                     else
                     {

@@ -62,12 +62,12 @@ namespace ShoppersApp.Contents
                         {
                             objmenuurls = JsonConvert.DeserializeObject<clsmenurlslist>(items);
                         }
-                        var test = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
+                        var settings = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new ClsMenuUrls();
                         // The title is kept only when the server sends a non-empty caption;
                         // otherwise the page keeps whatever title it already has.
-                        if (test.customMenuCaption != "" && test.customMenuCaption != null)
+                        if (settings.customMenuCaption != "" && settings.customMenuCaption != null)
                         {
-                            pagetitle = test.customMenuCaption;
+                            pagetitle = settings.customMenuCaption;
                             this.Title = pagetitle;
                             Globalvalues.titleofcustomMenu = pagetitle;
                         }

@@ -65,10 +65,10 @@ namespace ShoppersApp.Contents
 
                         // With no row, as after an empty or "Invalid Entry" reply, an empty one
                         // stands in and the title is kept.
-                        Model.ClsMenuUrls ObjMenuurls = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new Model.ClsMenuUrls();
-                        if (ObjMenuurls.customMenuCaption2 != "" && ObjMenuurls.customMenuCaption2 != null)
+                        Model.ClsMenuUrls settings = objmenuurls.Table.Count > 0 ? objmenuurls.Table[0] : new Model.ClsMenuUrls();
+                        if (settings.customMenuCaption2 != "" && settings.customMenuCaption2 != null)
                         {
-                            pagetitle = ObjMenuurls.customMenuCaption2;
+                            pagetitle = settings.customMenuCaption2;
                             this.Title = pagetitle;
                             // The caption is also stored globally so other pages can show the same
                             // title.

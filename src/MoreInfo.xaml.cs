@@ -44,11 +44,11 @@ namespace ShoppersApp.Contents
 					new KeyValuePair<string, string>("VenBoothNo", BoothNum),
 				});
 					string uri = txturl + "GetMoreDetails";
-					HttpResponseMessage response1 = await client.PostAsync(uri, formcontent);
+					HttpResponseMessage response = await client.PostAsync(uri, formcontent);
 
-					if (response1.IsSuccessStatusCode)
+					if (response.IsSuccessStatusCode)
 					{
-						string result = await response1.Content.ReadAsStringAsync();
+						string result = await response.Content.ReadAsStringAsync();
 						var objboothlist = new BoothDetailsList();
 						// The service answers with an empty body or the literal "Invalid Entry"
 						// when nothing matches. Only other text is parsed; otherwise the empty
@@ -112,13 +112,13 @@ namespace ShoppersApp.Contents
 					if (response.IsSuccessStatusCode)
 					{
 						string result = await response.Content.ReadAsStringAsync();
-						var result1 = new clsofferDescDetails();
+						var objofferlist = new clsofferDescDetails();
 						// When nothing matches, lvOffers keeps no ItemsSource and no message is
 						// shown.
 						if ((result != "") && (result != "Invalid Entry"))
 						{
-							result1 = Newtonsoft.Json.JsonConvert.DeserializeObject<clsofferDescDetails>(result);
-							lvOffers.ItemsSource = result1.Table;
+							objofferlist = Newtonsoft.Json.JsonConvert.DeserializeObject<clsofferDescDetails>(result);
+							lvOffers.ItemsSource = objofferlist.Table;
 							lvOffers.SeparatorColor = Color.Transparent;
 						}
 					}
